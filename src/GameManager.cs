@@ -12,9 +12,11 @@ public class GameManager : MonoBehaviour
     static float slapTimer;
     static float slapTimerMax;
 
+    public GameState currentState = GameState.regular;
+
     public void GoToState(GameState state)
     {
-
+        currentState = state;
     }
 
     /// <summary>

@@ -10,6 +10,6 @@ public class MausAnimatonEvent : MonoBehaviour
     /// Called by name from an animation event, so renaming it breaks the event binding.
     /// </summary>
     public void Tickling_Is_Done(){
-        playMausAnimations.test();
+        playMausAnimations.Play_Maus_Tickling_Horror_Animation_Is_Done();
     }
 }
