@@ -114,10 +114,6 @@ public struct Quaternion
     /// <summary>Turns +z exactly onto forward and +y as near to up as it can.</summary>
     public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
     {
-        if (forward.normalized.v == N.Vector3.Zero)
-        {
-            return new Quaternion(N.Quaternion.Identity);
-        }
         var z = forward.normalized.v;
         var x = N.Vector3.Cross(upwards.v, z);
         if (x.Length() < 1e-6f)
