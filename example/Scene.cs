@@ -103,7 +103,7 @@ public class Scene
     private static FieldInfo Field(object target, string name) => target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 
     /// <summary>Fills serialized fields by name, as the engine's scene loading does.</summary>
-    private static void Set(object target, params object[] namesAndValues)
+    public static void Set(object target, params object[] namesAndValues)
     {
         for (var i = 0; i < namesAndValues.Length; i += 2) Field(target, (string)namesAndValues[i]).SetValue(target, namesAndValues[i + 1]);
     }

@@ -56,16 +56,19 @@ public class TickleSpot : MonoBehaviour
     {
 
         // Leaving the spot's range resets the shared slap flag so the next approach starts a new
-        // slap.
+        // slap; a spot the player was not near leaves it alone.
         if (Vector3.Distance(_player.transform.position, transform.position) > _collisionDistance)
         {
-            if (_bobIsSlapping)
+            if (_isCollidingWithPlayer)
             {
+                _isCollidingWithPlayer = false;
                 _bobIsSlapping = false;
             }
 
             return;
         }
+
+        _isCollidingWithPlayer = true;
 
         // The guard reads the raw field against a literal 100, separate from maxTickleLevel.
         if (Input.GetButtonDown("Fire1") && tickleLevel < 100)

@@ -81,6 +81,10 @@ public class GameTests
     [Fact]
     public void BobSlapsWhenTheMouseComesNear()
     {
+        // A second spot, far from the mouse, must not start the near spot's slap again.
+        var farSpot = new GameObject("FarSpot").AddComponent<TickleSpot>();
+        farSpot.transform.position = new Vector3(0, -6, 0);
+        Scene.Set(farSpot, "_player", scene.Maus, "_body", new GameObject("FarBody").AddComponent<SphereCollider>());
         WalkUntilNear();
         scene.PlayLine("30");
         Assert.Equal(.2f, scene.Shadow.material.color.a, 3);
