@@ -16,22 +16,22 @@ public class ChangeFacialExpressions : MonoBehaviour
     /// Holds the next step of a fixed cycle default, giggle, laugh; starting at 1 makes the first
     /// call show giggle.
     /// </summary>
-    private float random = 1;
+    private float nextExpression = 1;
 
 
     /// <summary>
     /// Any value outside 0, 1 and 2 matches no branch, so the expression then never changes again.
     /// </summary>
     public void Change_Facial_Expression() {
-        if(random == 0) {
+        if(nextExpression == 0) {
             Change_Facial_Expression_To_Default();
-            random = random + 1;
-        } else if(random == 1) {
+            nextExpression = nextExpression + 1;
+        } else if(nextExpression == 1) {
             Change_Facial_Expression_To_Giggle();
-            random = random + 1;
-        } else if(random == 2) {
+            nextExpression = nextExpression + 1;
+        } else if(nextExpression == 2) {
             Change_Facial_Expression_To_Laugh();
-            random = 0;
+            nextExpression = 0;
         }
     }
 
