@@ -34,9 +34,9 @@ public class TickleSpot : MonoBehaviour
         get { return tickleLevel; }
         set
         {
-            if (value > 100)
+            if (value > maxTickleLevel)
             {
-                tickleLevel = 100;
+                tickleLevel = maxTickleLevel;
                 return;
             }
             tickleLevel = value;
@@ -70,8 +70,7 @@ public class TickleSpot : MonoBehaviour
 
         _isCollidingWithPlayer = true;
 
-        // The guard reads the raw field against a literal 100, separate from maxTickleLevel.
-        if (Input.GetButtonDown("Fire1") && tickleLevel < 100)
+        if (Input.GetButtonDown("Fire1") && tickleLevel < maxTickleLevel)
         {
             AddTickleLevel();
             changeFacialExpressions.Change_Facial_Expression();
@@ -99,7 +98,7 @@ public class TickleSpot : MonoBehaviour
             return;
         }
 
-        // The setter clamps to 100, so overshooting maxTickleLevel cannot go past it.
+        // The setter clamps, so overshooting maxTickleLevel cannot go past it.
         TickleLevel += tickleUnit;
         _inside.localScale = new Vector3(_inside.localScale.x + insideGrowRate, _inside.localScale.y + insideGrowRate, _inside.localScale.z + insideGrowRate);
 
