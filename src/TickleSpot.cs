@@ -117,7 +117,7 @@ public class TickleSpot : MonoBehaviour
         return contactPoint + bodyDirection * _bodyOffset;
     }
 
-    private void StartSlapTiemr()
+    private void StartSlapTimer()
     {
 
     }
